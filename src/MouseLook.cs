@@ -1,0 +1,62 @@
+using UnityEngine;
+
+/// MouseLook rotates the transform based on the mouse delta.
+[AddComponentMenu("Camera-Control/Mouse Look")]
+public class MouseLook : MonoBehaviour
+{
+    public RotationAxes axes = RotationAxes.MouseXAndY;
+    public float sensitivityX = 15f;
+    public float sensitivityY = 15f;
+   
+    public float minimumX = -360f;
+    public float maximumX = 360f;
+   
+    public float minimumY = -60f;
+    public float maximumY = 60f;
+   
+    /// <summary>
+    /// Pitch is kept in this field because localEulerAngles returns 0–360, which would break
+    /// clamping against negative limits such as -60.
+    /// </summary>
+    float rotationY = 0f;
+
+    void Update ()
+    {
+        if (axes == RotationAxes.MouseXAndY)
+        {
+            // Yaw is read back from the transform and is not clamped.
+            float rotationX = transform.localEulerAngles.y + Input.GetAxis("Mouse X") * sensitivityX;
+           
+            rotationY += Input.GetAxis("Mouse Y") * sensitivityY;
+            rotationY = Mathf.Clamp (rotationY, minimumY, maximumY);
+
+            // Pitch is negated so that moving the mouse up tilts the view up.
+            transform.localEulerAngles = new Vector3(-rotationY, rotationX, 0);
+        }
+        else if (axes == RotationAxes.MouseX)
+        {
+            transform.Rotate(0, Input.GetAxis("Mouse X") * sensitivityX, 0);
+        }
+        else
+        {
+            rotationY += Input.GetAxis("Mouse Y") * sensitivityY;
+            rotationY = Mathf.Clamp (rotationY, minimumY, maximumY);
+
+            transform.localEulerAngles = new Vector3(-rotationY, transform.localEulerAngles.y, 0);
+        }
+    }
+   
+    void Start ()
+    {
+        // Freezing rotation stops physics from fighting the rotation set in Update.
+        if (GetComponent<Rigidbody>())
+            GetComponent<Rigidbody>().freezeRotation = true;
+    }
+
+    public enum RotationAxes
+    {
+        MouseXAndY = 0,
+        MouseX = 1,
+        MouseY = 2
+    }
+}
