@@ -20,7 +20,7 @@ public class CheckForCrane : MonoBehaviour {
     /// </summary>
     void OnEnable()
     {
-        if (parent && GameController.instance)
+        if (parent && GameSceneController.instance)
         {
             print("Adding indicator");
             print(transform.parent.gameObject);
@@ -31,7 +31,7 @@ public class CheckForCrane : MonoBehaviour {
 
     void AddIndi()
     {
-        GameController.instance.AddIndicator(transform.parent.gameObject.transform, 0);
+        GameSceneController.instance.AddIndicator(transform.parent.gameObject.transform, 0);
     }
 
     void Start()
@@ -70,9 +70,9 @@ public class CheckForCrane : MonoBehaviour {
         {
             if (hit.tag.Equals("Player"))
             {
-                if (GameController.instance)
+                if (GameSceneController.instance)
                 {
-                    GameController.instance.EnableCarButton(false, null);
+                    GameSceneController.instance.EnableCarButton(false, null);
                 }
             }
         }
@@ -93,17 +93,17 @@ public class CheckForCrane : MonoBehaviour {
             }
         }
 
-        if (parent && GameController.instance)
+        if (parent && GameSceneController.instance)
         {
-            GameController.instance.RemoveIndicator(transform.parent.transform);
+            GameSceneController.instance.RemoveIndicator(transform.parent.transform);
         }
     }
 
     public void RemoveIndi()
     {
-        if (GameController.instance)
+        if (GameSceneController.instance)
         {
-            GameController.instance.RemoveIndicator(transform.parent.transform);
+            GameSceneController.instance.RemoveIndicator(transform.parent.transform);
         }
     }
 }

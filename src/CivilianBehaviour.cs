@@ -255,7 +255,7 @@ public class CivilianBehaviour : MonoBehaviour
                         currentTaskId = 0;
                     }
                     StartCoroutine(WaitForNextPoint(1));
-                    yield return null;
+                    yield break;
                 }
             }
             if (PointsManager.instance)
@@ -289,8 +289,8 @@ public class CivilianBehaviour : MonoBehaviour
                 }
             }
         }
-        // Runs for both types after any branch; a shopkeeper whose sit point is missing still
-        // reaches here after skipping a sitOnShopTable task.
+        // Runs for both types after any branch, but not for a shopkeeper that skipped a
+        // sitOnShopTable task.
         EnableAgent(true);
         isStartMoving = true;
         agent.speed = walkSpeed;

@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class TaskHandler : MonoBehaviour
 {
-    public Task task;
+    public TaskManager.TasksToDo task;
     bool isTaskCompleted;
     public bool isUseThisTask = true;
 
@@ -20,10 +20,10 @@ public class TaskHandler : MonoBehaviour
             return;
         }
 
-        if(GameController.instance)
+        if(GameSceneController.instance)
         {
-            GameController.instance.TaskAccomplished(true, task, 1);
-            // Marked done only after reporting, so a call made with no GameController present can
+            GameSceneController.instance.TaskAchieved(task);
+            // Marked done only after reporting, so a call made with no GameSceneController present can
             // still report later.
             isTaskCompleted = true;
         }

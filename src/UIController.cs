@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class UIController : MonoBehaviour
+{
+    public GameObject gameOverPanel;
+
+    public void showGameOver()
+    {
+        gameOverPanel.SetActive(true);
+    }
+}
