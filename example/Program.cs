@@ -25,9 +25,15 @@ public static class Program
         scene.Load();
 
         string shownTask = "";
+        bool rewarded = false;
         Action frame = () =>
         {
             Host.Frame();
+            if (!rewarded && bagger.giftObj.activeSelf)
+            {
+                rewarded = true;
+                Console.WriteLine("Reward given at " + Time.time.ToString("F2") + " s: box opened " + bagger.boxAnimator.GetBool("openBox") + ", gift shown");
+            }
             if (scene.hud.taskText.text != shownTask)
             {
                 shownTask = scene.hud.taskText.text;
@@ -38,12 +44,10 @@ public static class Program
         frame();
         Console.WriteLine("Player enters the reward zone at " + Time.time.ToString("F2") + " s");
         bagger.gameObject.SendMessage("OnTriggerEnter", player);
-        while (!bagger.giftObj.activeSelf)
+        while (!rewarded)
         {
             frame();
         }
-        Console.WriteLine("Reward given at " + Time.time.ToString("F2") + " s: box opened, gift shown");
-        frame();
         Console.WriteLine("The player picks up the key");
         key.TaskCompleted();
         frame();
