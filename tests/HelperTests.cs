@@ -60,7 +60,7 @@ public class HelperTests : SceneTest
         Assert.Equal(30, yawOnly.transform.localEulerAngles.y, 2);
         Assert.Equal(0, yawOnly.transform.localEulerAngles.x, 2);
         Assert.Equal(330, pitchOnly.transform.localEulerAngles.x, 2);
-        Assert.Equal(0, pitchOnly.transform.localEulerAngles.y % 360, 2);
+        Assert.Equal(0, pitchOnly.transform.localEulerAngles.y, 2);
 
         Input.SetAxis("Mouse X", 0);
         Input.SetAxis("Mouse Y", -1);

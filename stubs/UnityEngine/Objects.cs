@@ -82,7 +82,8 @@ namespace UnityEngine
         {
             this.name = name;
             tag = "Untagged";
-            Attach(new Transform());
+            transform = new Transform { gameObject = this };
+            components.Add(transform);
             Host.objects.Add(this);
         }
 
@@ -105,18 +106,12 @@ namespace UnityEngine
         internal void Attach(Component component)
         {
             component.gameObject = this;
-            if (component is Transform || (component is UIBehaviour && !(transform is RectTransform)))
+            if (component is UIBehaviour && !(transform is RectTransform))
             {
-                Transform old = transform;
-                transform = component is Transform t ? t : new RectTransform();
-                transform.gameObject = this;
-                if (old != null)
-                {
-                    transform.TakePlaceOf(old);
-                    components[components.IndexOf(old)] = transform;
-                }
-                else components.Add(transform);
-                if (component is Transform) return;
+                RectTransform rectTransform = new RectTransform { gameObject = this };
+                rectTransform.TakePlaceOf(transform);
+                components[components.IndexOf(transform)] = rectTransform;
+                transform = rectTransform;
             }
             components.Add(component);
         }
