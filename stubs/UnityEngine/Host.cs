@@ -136,8 +136,7 @@ namespace UnityEngine
             if (method == null) return;
             try
             {
-                object result = method.Invoke(target, arguments);
-                if (result is IEnumerator routine && target is MonoBehaviour owner) StartCoroutine(owner, routine);
+                method.Invoke(target, arguments);
             }
             catch (TargetInvocationException e)
             {

@@ -37,16 +37,16 @@ namespace UnityEngine
             return Copy(original, null, t => { t.position = position; t.rotation = rotation; });
         }
 
-        // Copies the object's GameObject with its components (a shallow copy of their fields) and its
-        // children, then wakes the copy as a new scene object.
+        // Copies a GameObject (the only kind the game instantiates) with its components (a shallow
+        // copy of their fields) and its children, then wakes the copy as a new scene object.
         static T Copy<T>(T original, Transform parent, Action<Transform> place) where T : Object
         {
-            GameObject source = original as GameObject ?? (original as Component).gameObject;
+            GameObject source = original as GameObject;
             GameObject copy = CopyHierarchy(source, parent);
             copy.name = source.name + "(Clone)";
             if (place != null) place(copy.transform);
             copy.SetActive(source.activeSelf);
-            return original is GameObject ? copy as T : copy.components[source.components.IndexOf(original as Component)] as T;
+            return copy as T;
         }
 
         static GameObject CopyHierarchy(GameObject source, Transform parent)
