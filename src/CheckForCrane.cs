@@ -85,6 +85,7 @@ public class CheckForCrane : MonoBehaviour {
         // The flag is set first so that later exits are ignored even if the cleanup below does
         // nothing.
         makeCarUsless = true;
+        CancelInvoke("AddIndi");
         if (parent)
         {
             if (parent.GetComponent<ArrowAndCivilian>())

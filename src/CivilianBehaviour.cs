@@ -129,9 +129,9 @@ public class CivilianBehaviour : MonoBehaviour
             if (isMoveToShop)
             {
                 agent.SetDestination(destinationPoint.transform.position);
-                // A remaining distance of 0.01 or less is taken as a path not yet computed, so the
-                // frame waits rather than starting the conversation.
-                if (agent.remainingDistance <= 0.01f)
+                // While the path is still being computed the frame waits rather than starting the
+                // conversation.
+                if (agent.pathPending)
                 {
                     return;
                 }
@@ -654,6 +654,7 @@ public class CivilianBehaviour : MonoBehaviour
     /// </summary>
     void Die()
     {
+        isDied = true;
         StopAllCoroutines();
         EnableAgent(false);
         anim.SetTrigger("isDied");

@@ -23,11 +23,16 @@ public class WeaponStoreUiHandler : MonoBehaviour
     public HudController hudController;
 
     /// <summary>
-    /// Listeners are added on every enable and never removed, so after several openings one click
-    /// calls ChangeWeapon several times.
+    /// Listeners are replaced on every enable, so one click calls ChangeWeapon once however often
+    /// the store is opened.
     /// </summary>
     private void OnEnable()
     {
+        unarmedBtn.onClick.RemoveAllListeners();
+        swordBtn.onClick.RemoveAllListeners();
+        bowBtn.onClick.RemoveAllListeners();
+        rifleBtn.onClick.RemoveAllListeners();
+        pistolBtn.onClick.RemoveAllListeners();
         unarmedBtn.onClick.AddListener(() => ChangeWeapon(0));
         swordBtn.onClick.AddListener(() => ChangeWeapon(1));
         bowBtn.onClick.AddListener(() => ChangeWeapon(2));

@@ -127,6 +127,21 @@ public class TownspeopleTests : SceneTest
     }
 
     [Fact]
+    public void AShopKeeperAlreadyStandingAtItsCounterTalksAsSoonAsItIsCalled()
+    {
+        CivilianBehaviour shopKeeper = ShopKeeper("ShopKeeper", 0, CivilianBehaviour.Tasks.GoToRandomPoint);
+        CivilianBehaviour customer = Civilian("Customer", 2, CivilianBehaviour.Tasks.GoToRandomPoint);
+        points.shopKeeperPoints = new[] { new PointsManager.ShopKeeperPoints { talkWithCustomerPoint = Point("Counter", 0, 0) } };
+        points.randomPoints.AddRange(new[] { Point("Park", 30, 0), Point("Square", 0, 30) });
+        scene.Load();
+        Host.Frame();
+
+        points.CallShopKeeperEvent(1, customer.gameObject);
+        RunFor(0.1f);
+        Assert.True(shopKeeper.anim.GetBool(CivilianBehaviour.shopKeeperTalkAnimString));
+    }
+
+    [Fact]
     public void AShopKeeperWithoutASitPointSkipsSittingAndPicksItsNextPointASecondLater()
     {
         CivilianBehaviour shopKeeper = ShopKeeper("ShopKeeper", 0, CivilianBehaviour.Tasks.sitOnShopTable, CivilianBehaviour.Tasks.GoToRandomPoint);
@@ -218,5 +233,8 @@ public class TownspeopleTests : SceneTest
         Assert.True(scene.hud.gameFailPanel.activeSelf);
         Assert.Contains(victim.dieSound, scene.taskManager.audioSource.playedClips);
         Assert.False(witness.GetComponent<AudioSource>().enabled);
+
+        sword.gameObject.SendMessage("OnTriggerEnter", bodyCollider);
+        Assert.Single(scene.taskManager.audioSource.playedClips, clip => clip == victim.dieSound);
     }
 }

@@ -13,6 +13,8 @@ namespace UnityEngine.AI
         public float speed { get; set; } = 3.5f;
         public float stoppingDistance { get; set; }
         public bool hasPath { get { return pathSet && enabled; } }
+        // A straight line needs no computing, so a path is never pending.
+        public bool pathPending { get { return false; } }
         public NavMeshPathStatus pathStatus { get { return NavMeshPathStatus.PathComplete; } }
         public float remainingDistance { get { return hasPath ? Vector3.Distance(transform.position, destination) : 0; } }
 

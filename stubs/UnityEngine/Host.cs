@@ -190,6 +190,11 @@ namespace UnityEngine
             invokes.Add(new Scheduled { target = owner, methodName = methodName, time = Time.time + time });
         }
 
+        internal static void CancelInvoke(MonoBehaviour owner, string methodName)
+        {
+            invokes.RemoveAll(i => ReferenceEquals(i.target, owner) && i.methodName == methodName);
+        }
+
         internal static void ScheduleDestroy(Object target, float time)
         {
             destroys.Add(new Scheduled { target = target, time = Time.time + time });

@@ -315,6 +315,8 @@ namespace UnityEngine
         public void StopAllCoroutines() { Host.StopCoroutines(this); }
 
         public void Invoke(string methodName, float time) { Host.Invoke(this, methodName, time); }
+
+        public void CancelInvoke(string methodName) { Host.CancelInvoke(this, methodName); }
     }
 
     public class YieldInstruction

@@ -196,8 +196,8 @@ namespace UnityEngine.Analytics.Experimental.Tracker
                 case PropertyType.Static:
                     // An empty value is valid only for non-string types. For example,
                     // "System.Int32" with "" is valid and "System.String" with "" is not. An
-                    // unresolved type name yields null and so also counts as valid.
-                    return !string.IsNullOrEmpty(m_Value) || Type.GetType(m_ValueType) != typeof(string);
+                    // unresolved or missing type name yields null and so also counts as valid.
+                    return !string.IsNullOrEmpty(m_Value) || Type.GetType(m_ValueType ?? string.Empty) != typeof(string);
                 case PropertyType.Dynamic:
                     // This resolves the whole path, so a broken path throws here instead of
                     // returning false.
