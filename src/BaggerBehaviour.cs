@@ -73,7 +73,7 @@ public class BaggerBehaviour : MonoBehaviour
 
     private void OnTriggerEnter(Collider hit)
     {
-        if (hit.GetComponent<Collider>().tag.Equals("Player"))
+        if (hit.tag.Equals("Player"))
         {
             if (isTakenReward)
             {
@@ -90,7 +90,7 @@ public class BaggerBehaviour : MonoBehaviour
 
     private void OnTriggerExit(Collider hit)
     {
-        if (hit.GetComponent<Collider>().tag.Equals("Player"))
+        if (hit.tag.Equals("Player"))
         {
             if (isTakenReward)
             {

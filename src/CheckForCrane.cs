@@ -31,7 +31,7 @@ public class CheckForCrane : MonoBehaviour {
 
     void AddIndi()
     {
-        GameSceneController.instance.AddIndicator(transform.parent.gameObject.transform, 0);
+        GameSceneController.instance.AddIndicator(transform.parent, 0);
     }
 
     void Start()
@@ -96,7 +96,7 @@ public class CheckForCrane : MonoBehaviour {
 
         if (parent && GameSceneController.instance)
         {
-            GameSceneController.instance.RemoveIndicator(transform.parent.transform);
+            GameSceneController.instance.RemoveIndicator(transform.parent);
         }
     }
 
@@ -104,7 +104,7 @@ public class CheckForCrane : MonoBehaviour {
     {
         if (GameSceneController.instance)
         {
-            GameSceneController.instance.RemoveIndicator(transform.parent.transform);
+            GameSceneController.instance.RemoveIndicator(transform.parent);
         }
     }
 }

@@ -18,8 +18,7 @@ public class DamageManager : MonoBehaviour
     private void OnTriggerEnter(Collider hit)
     {
 
-        int layer = hit.gameObject.layer;
-        switch (layer)
+        switch (hit.gameObject.layer)
         {
             case 0:
                 if (hit.GetComponent<HitDetector>() && damageType != DamageType.enemySword)
@@ -42,7 +41,7 @@ public class DamageManager : MonoBehaviour
         }
         else if (damageType == DamageType.bulletPistol || damageType == DamageType.bulletRifle)
         {
-            Destroy(transform.gameObject, 0.15f);
+            Destroy(gameObject, 0.15f);
         }
        
     }

@@ -324,14 +324,13 @@ public class TaskManager : MonoBehaviour
         return currentTaskString;
     }
     /// <summary>
-    /// Random.Range with int arguments excludes the upper bound, so i lies in 0..Length-1. An empty
-    /// clip array still throws when indexed.
+    /// Random.Range with int arguments excludes the upper bound, so the index lies in 0..Length-1.
+    /// An empty clip array still throws when indexed.
     /// </summary>
     public void PlayAchievementSound()
     {
        
-         int i = Random.Range(0, achievementsSounds.Length);
-         audioSource.PlayOneShot(achievementsSounds[i]);
+         audioSource.PlayOneShot(achievementsSounds[Random.Range(0, achievementsSounds.Length)]);
         
     }
     
