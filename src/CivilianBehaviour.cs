@@ -89,7 +89,7 @@ public class CivilianBehaviour : MonoBehaviour
     }
 
     bool isChangeState;
-    int val;
+    int randomChoice;
 
     int currentHits;
     public int totalHitsToDie = 2;
@@ -220,17 +220,17 @@ public class CivilianBehaviour : MonoBehaviour
             {
                 if (tasks[currentTaskId] == Tasks.SitOnTable)
                 {
-                    destinationPoint = PointsManager.instance.GetPoint(destinationPoint, Tasks.SitOnTable, transform.gameObject);
+                    destinationPoint = PointsManager.instance.GetPoint(destinationPoint, Tasks.SitOnTable, gameObject);
                     pointBehaviour = BehaviourOnPoint.sit;
                 }
                 else if (tasks[currentTaskId] == Tasks.GoToShop)
                 {
-                    destinationPoint = PointsManager.instance.GetPoint(destinationPoint, Tasks.GoToShop, transform.gameObject);
+                    destinationPoint = PointsManager.instance.GetPoint(destinationPoint, Tasks.GoToShop, gameObject);
                     pointBehaviour = BehaviourOnPoint.talk;
                 }
                 else if (tasks[currentTaskId] == Tasks.GoToRandomPoint)
                 {
-                    destinationPoint = PointsManager.instance.GetPoint(destinationPoint, Tasks.GoToRandomPoint, transform.gameObject);
+                    destinationPoint = PointsManager.instance.GetPoint(destinationPoint, Tasks.GoToRandomPoint, gameObject);
                     pointBehaviour = BehaviourOnPoint.idle;
                 }
             }
@@ -279,12 +279,12 @@ public class CivilianBehaviour : MonoBehaviour
                 }
                 else if (tasks[currentTaskId] == Tasks.SitOnTable)
                 {
-                    destinationPoint = PointsManager.instance.GetPoint(destinationPoint, Tasks.SitOnTable, transform.gameObject);
+                    destinationPoint = PointsManager.instance.GetPoint(destinationPoint, Tasks.SitOnTable, gameObject);
                     pointBehaviour = BehaviourOnPoint.tableSit;
                 }
                 else if (tasks[currentTaskId] == Tasks.GoToRandomPoint)
                 {
-                    destinationPoint = PointsManager.instance.GetPoint(destinationPoint, Tasks.GoToRandomPoint, transform.gameObject);
+                    destinationPoint = PointsManager.instance.GetPoint(destinationPoint, Tasks.GoToRandomPoint, gameObject);
                     pointBehaviour = BehaviourOnPoint.idle;
                 }
             }
@@ -299,7 +299,7 @@ public class CivilianBehaviour : MonoBehaviour
 
     GameObject GetFreeNeighbour()
     {
-        return PointsManager.instance.GetPoint(destinationPoint, Tasks.GoToRandomPoint, transform.gameObject);
+        return PointsManager.instance.GetPoint(destinationPoint, Tasks.GoToRandomPoint, gameObject);
     }
 
     void StartShopConversation()
@@ -561,10 +561,10 @@ public class CivilianBehaviour : MonoBehaviour
         {
             if (civilianType == CivilianType.civilian)
             {
-                // Civilians stand up about half the time; shopkeepers only when val is 0, about
-                // one cycle in six.
-                val = Random.Range(0, 2);
-                if (val == 0)
+                // Civilians stand up about half the time; shopkeepers only when randomChoice is 0,
+                // about one cycle in six.
+                randomChoice = Random.Range(0, 2);
+                if (randomChoice == 0)
                 {
                     anim.SetFloat(sittingValue, Random.Range(0, 6));
                 }
@@ -576,8 +576,8 @@ public class CivilianBehaviour : MonoBehaviour
             }
             if (civilianType == CivilianType.shopKeeper)
             {
-                val = Random.Range(0, 6);
-                if (val == 0)
+                randomChoice = Random.Range(0, 6);
+                if (randomChoice == 0)
                 {
                     StartCoroutine(WaitForNextPoint(1));
                     IdleAnim();
@@ -586,15 +586,14 @@ public class CivilianBehaviour : MonoBehaviour
                 {
                     // The int overload of Random.Range excludes the upper bound, so this gives -1
                     // to 5.
-                    float tr = Random.Range(-1, 6);
-                    anim.SetFloat(sittingValue, tr);
+                    anim.SetFloat(sittingValue, Random.Range(-1, 6));
                 }
             }
         }
         if (currentState.IsName("TalkBlend"))
         {
-            val = Random.Range(0, 2);
-            if (val == 0)
+            randomChoice = Random.Range(0, 2);
+            if (randomChoice == 0)
             {
                 anim.SetFloat(talkValue, Random.Range(0, 6));
             }
